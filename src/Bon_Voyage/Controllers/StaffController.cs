@@ -8,7 +8,7 @@ using System.Web;
 using System.Web.Mvc;
 using Bon_Voyage.Models;
 using System.Net.Mail;
-using System.Data.SqlClient;
+using System.Data.SQLite;
 
 namespace Bon_Voyage.Controllers
 {
@@ -46,9 +46,9 @@ namespace Bon_Voyage.Controllers
             }
             catch (System.Data.Entity.Infrastructure.DbUpdateException ex)
             {
-                if (ex.InnerException.InnerException is SqlException sqlEx)
+                if (ex.InnerException.InnerException is SQLiteException sqlEx)
                 {
-                    if (sqlEx.Number == 2627 || sqlEx.Number == 2601)
+                    if (sqlEx.ResultCode == SQLiteErrorCode.Constraint)
                     {
                         ViewBag.message = "Error! Data Duplication";
                     }
@@ -91,9 +91,9 @@ namespace Bon_Voyage.Controllers
             catch (System.Data.Entity.Infrastructure.DbUpdateException ex)
             {
 
-                if (ex.InnerException.InnerException is SqlException sqlEx)
+                if (ex.InnerException.InnerException is SQLiteException sqlEx)
                 {
-                    if (sqlEx.Number == 2627 || sqlEx.Number == 2601)
+                    if (sqlEx.ResultCode == SQLiteErrorCode.Constraint)
                     {
                         Response.Write("<script>alert('Error! Data Duplication')</script>");
                     }
@@ -195,9 +195,9 @@ namespace Bon_Voyage.Controllers
             catch (System.Data.Entity.Infrastructure.DbUpdateException ex)
             {
 
-                if (ex.InnerException.InnerException is SqlException sqlEx)
+                if (ex.InnerException.InnerException is SQLiteException sqlEx)
                 {
-                    if (sqlEx.Number == 2627 || sqlEx.Number == 2601)
+                    if (sqlEx.ResultCode == SQLiteErrorCode.Constraint)
                     {
 
                         TempData["message"] = "This username is taken. Try again!";

@@ -1,0 +1,1 @@
+<%@ Application Inherits="Bon_Voyage.MvcApplication" Language="C#" %>
