@@ -31,4 +31,33 @@ namespace BonVoyage.Tests
             return await response.Content.ReadAsStringAsync();
         }
     }
+
+    // The steps that set a test up, taken through the site's own forms.
+    public static class Site
+    {
+        public static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        public static Task<string> Apply(string name, string city) => new Browser().Post("/Staff/AddTempGuide",
+            "username", name, "password", "pw1", "city", city, "phone", "555", "question", "pet", "answer", "dog");
+
+        public static async Task<Browser> Admin()
+        {
+            var admin = new Browser();
+            await admin.Post("/Home/VerifyLogin", "name", "admin", "password", "admin123");
+            return admin;
+        }
+
+        // Applies as a guide living in city and has the admin accept him; his password is "pw1", his answer "dog".
+        public static async Task<string> AcceptedGuide(string city)
+        {
+            var name = Unique("guide");
+            await Apply(name, city);
+            await (await Admin()).Post("/Staff/AcceptGuide", "uname", name, "city", city, "password", "pw1", "phone", "555", "question", "pet", "answer", "dog");
+            return name;
+        }
+
+        public static Task<string> Book(Browser visitor, string name, string city, string destination, string guide) =>
+            visitor.Post("/Staff/AddTour", "name", name, "email", "e@mail.example", "passport", "P1", "phone", "1", "country", "UK",
+                "city", city, "destination", destination, "level", "a", "adults", "2", "stay", "5", "departure", "2030-01-01", "guide", guide, "price", "1650");
+    }
 }
