@@ -145,15 +145,7 @@ namespace Bon_Voyage.Controllers
                 MailAddress toAddress = new MailAddress("feedback@travel.example", "Bon");
                 MailAddress fromAddress = new MailAddress("feedback@travel.example", "Bon");
 
-                SmtpClient smtp = new SmtpClient
-                {
-                    Host = "smtp.gmail.com",
-                    Port = 587,
-                    EnableSsl = true,
-                    DeliveryMethod = SmtpDeliveryMethod.Network,
-                    UseDefaultCredentials = false,
-                    Credentials = new NetworkCredential(fromAddress.Address, "<SMTP_PASSWORD>")
-                };
+                SmtpClient smtp = new SmtpClient();
                 using (var msg = new MailMessage(fromAddress, toAddress)
                 { Subject = subject, Body = message })
                 {
@@ -166,7 +158,7 @@ namespace Bon_Voyage.Controllers
             catch (Exception )
             {
                 ViewBag.status = "Error : Mail not sent";
-                return Json(new { status = false, msg = "Message sent" }, JsonRequestBehavior.AllowGet); ;
+                return Json(new { status = false, msg = "Error : Mail not sent" }, JsonRequestBehavior.AllowGet); ;
 
             }
 
