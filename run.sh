@@ -2,11 +2,12 @@
 # ./run.sh serves Bon Voyage at http://127.0.0.1:8080/; ./run.sh test runs the tests against it on a fresh database.
 set -e
 cd "$(dirname "$0")"
-command -v mcs fastcgi-mono-server4 nginx sqlite3 >/dev/null || { apt-get update
-  DEBIAN_FRONTEND=noninteractive apt-get install -y mono-devel libmono-microsoft-web-infrastructure1.0-cil mono-fastcgi-server4 nginx-light sqlite3; }
+which mcs fastcgi-mono-server4 nginx sqlite3 gcc >/dev/null && [ -f /usr/include/sqlite3.h ] || { apt-get update
+  DEBIAN_FRONTEND=noninteractive apt-get install -y mono-devel libmono-microsoft-web-infrastructure1.0-cil mono-fastcgi-server4 nginx-light sqlite3 libsqlite3-dev gcc; }
 db=src/Bon_Voyage/App_Data/Database1.db
 [ "$1" != test ] || rm -f $db
 dotnet build src/Bon_Voyage -nologo -v q
+stubs/SQLite.Interop/build.sh src/Bon_Voyage/bin
 [ -f $db ] || sqlite3 $db < src/Bon_Voyage/App_Data/schema.sql
 export MAIL_LOG=/tmp/bonvoyage-mail.log
 python3 -u -m smtpd -n -c DebuggingServer 127.0.0.1:2525 > $MAIL_LOG 2>&1 & pids=$!
