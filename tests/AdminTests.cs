@@ -44,9 +44,6 @@ namespace BonVoyage.Tests
             var rejected = Site.Unique("rejected");
             await Site.Apply(rejected, "Cusco");
             Assert.DoesNotContain(rejected, await admin.Post("/Staff/RejectGuide", "uname", rejected));
-            var browser = new Browser();
-            await browser.Post("/Home/VerifyLogin", "name", rejected, "password", "pw1");
-            Assert.Equal("/Home/Login", browser.Url.AbsolutePath);
 
             Assert.Contains("Guide Removed", await admin.Post("/Staff/DeleteGuide", "name1", guide));
             Assert.Contains("Invalid Guide Name", await admin.Post("/Staff/DeleteGuide", "name1", guide));

@@ -19,6 +19,7 @@ namespace BonVoyage.Tests
             Assert.Equal("/Staff/Guide", browser.Url.AbsolutePath);
             Assert.Contains("Tourist" + city, page);
             Assert.DoesNotContain("Elsewhere" + city, page);
+            Assert.Contains("Tourist" + city, await browser.Get("/Staff/Guide"));
 
             await browser.Post("/Home/VerifyLogin", "name", guide, "password", "wrong");
             Assert.Equal("/Home/Login", browser.Url.AbsolutePath);
@@ -45,9 +46,12 @@ namespace BonVoyage.Tests
         public async Task LogOutClosesTheStaffPages()
         {
             var browser = await Site.Admin();
+            var deal = Site.Unique("Kept");
+            await browser.Post("/Staff/MgDeals", "name", deal, "country", "Italy");
             await browser.Get("/Home/LogOut");
-            await browser.Get("/Staff/Admin");
+            await browser.Post("/Staff/DeleteDeal", "name1", deal);
             Assert.Equal("/Home/Login", browser.Url.AbsolutePath);
+            Assert.Contains(deal, await browser.Get("/Home/Italy"));
 
             await browser.Post("/Home/ForgotPassword", "name", "admin", "question", "pet", "answer", "cat");
             await browser.Get("/Home/LogOut");

@@ -33,6 +33,7 @@ namespace BonVoyage.Tests
             var visitor = new Browser();
             await visitor.Get("/Home/Form?name=Trip&duration=5&price=1000");
             Assert.Contains("Error! Source and destination cannot be same.", await Site.Book(visitor, "Same" + city, city, city, "guide"));
+            Assert.Contains("<h1>Bon Voyage</h1>", await Site.Book(new Browser(), "Same" + city, city, city, "guide"));
 
             var page = await new Browser().Post("/Home/VerifyLogin", "name", guide, "password", "pw1");
             Assert.Contains($"Refunded{city}</td><td>e@mail.example</td><td>1</td><td>P1</td><td>2</td><td>5</td><td>2030-01-01</td><td>1000<", page);

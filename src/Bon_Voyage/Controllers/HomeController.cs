@@ -100,6 +100,7 @@ namespace Bon_Voyage.Controllers
                 {
                     
                     Response.Cookies["guideName"].Value = q.username;
+                    Session["guideName"] = q.username;
                     TempData["guideName"] = q.username;
                     TempData["guideCity"] = q.city;
                     Session["adminSession"] = null;
@@ -187,6 +188,7 @@ namespace Bon_Voyage.Controllers
             {
     
                     Response.Cookies["guideName"].Value = q.username;
+                    Session["guideName"] = q.username;
                     TempData["guideName"] = q.username;
                     TempData["guideCity"] = q.city;
                     Session["adminSession"] = null;

@@ -16,6 +16,14 @@ namespace Bon_Voyage.Controllers
     {
         private Database1Entities3 db = new Database1Entities3();
 
+        protected override void OnActionExecuting(ActionExecutingContext filterContext)
+        {
+            string action = filterContext.ActionDescriptor.ActionName;
+            string session = action == "Guide" || action.EndsWith("Password") ? "guideSession" : "adminSession";
+            if (!new[] { "Signup", "AddTempGuide", "AddTour" }.Contains(action) && Session[session] == null)
+                filterContext.Result = RedirectToAction("Login", "Home");
+        }
+
         public ActionResult Admin()
         {
             dynamic dyn = new System.Dynamic.ExpandoObject();
@@ -26,7 +34,7 @@ namespace Bon_Voyage.Controllers
 
         public ActionResult Guide()//for guide login
         {
-            string dest = TempData["guideCity"].ToString();
+            string dest = TempData.Peek("guideCity").ToString();
             List<Tour> t = db.Tours.Where(n => n.destination.Equals(dest) && n.guide.Equals("guide")).ToList();
             return View(t);
         }
@@ -247,21 +255,21 @@ namespace Bon_Voyage.Controllers
             {
                 Response.Cookies["errorCount"].Value = "1";
                 Response.Cookies["error"].Value = "Error! Source and destination cannot be same.";
-                Response.Redirect(Request.UrlReferrer.ToString());
+                Response.Redirect(Request.UrlReferrer?.ToString() ?? "/");
 
             }
             if (Int32.Parse(t.adults) > 10)
             {
                 Response.Cookies["errorCount"].Value = "1";
                 Response.Cookies["error"].Value = "Error! No. of persons is exceeding the limit.";
-                Response.Redirect(Request.UrlReferrer.ToString());
+                Response.Redirect(Request.UrlReferrer?.ToString() ?? "/");
 
             }
             if (DateTime.Parse(t.departure) <= DateTime.Now)
             {
                 Response.Cookies["errorCount"].Value = "1";
                 Response.Cookies["error"].Value = "Error! Invalid departure date.";
-                Response.Redirect(Request.UrlReferrer.ToString());
+                Response.Redirect(Request.UrlReferrer?.ToString() ?? "/");
 
             }
             if (t.guide != "guide")
@@ -306,7 +314,7 @@ namespace Bon_Voyage.Controllers
 
         public ActionResult VerifyPassword()
         {
-            string uname = Request.Cookies["guideName"].Value;
+            string uname = Session["guideName"].ToString();
             string newPass = Request["newPass"];
             staff s = db.staffs.Find(uname);
             s.password = newPass;
