@@ -83,9 +83,7 @@ namespace Bon_Voyage.Controllers
             String user = Request["name"];
             String pass = Request["password"];
 
-            staff q = null;
-
-            q = db.staffs.FirstOrDefault(n => n.username.Equals(user) && n.password.Equals(pass));
+            staff q = db.staffs.FirstOrDefault(n => n.username.Equals(user) && n.password.Equals(pass));
 
             if (q != null)
             {
@@ -159,7 +157,7 @@ namespace Bon_Voyage.Controllers
             catch (Exception )
             {
                 ViewBag.status = "Error : Mail not sent";
-                return Json(new { status = false, msg = "Error : Mail not sent" }, JsonRequestBehavior.AllowGet); ;
+                return Json(new { status = false, msg = "Error : Mail not sent" }, JsonRequestBehavior.AllowGet);
 
             }
 
@@ -180,9 +178,7 @@ namespace Bon_Voyage.Controllers
             String ans = Request["answer"];
 
 
-            staff q = null;
-
-            q = db.staffs.FirstOrDefault(n => n.username.Equals(uname) && n.question.Equals(question) && n.answer.Equals(ans));
+            staff q = db.staffs.FirstOrDefault(n => n.username.Equals(uname) && n.question.Equals(question) && n.answer.Equals(ans));
 
             if (q != null)
             {

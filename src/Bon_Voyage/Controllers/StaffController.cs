@@ -143,8 +143,7 @@ namespace Bon_Voyage.Controllers
                 TempData["message"] = "Cannot Delete Admin";
                 return RedirectToAction("MgGuides", "Staff");
             }
-            staff s = null;
-            s = db.staffs.Find(name);
+            staff s = db.staffs.Find(name);
 
             if (s == null)
             {
@@ -163,8 +162,7 @@ namespace Bon_Voyage.Controllers
         public ActionResult DeleteDeal()
         {
             string name = Request["name1"];
-            Deal d = null;
-            d = db.Deals.Find(name);
+            Deal d = db.Deals.Find(name);
 
             if (d == null)
             {
@@ -280,8 +278,7 @@ namespace Bon_Voyage.Controllers
 
             if (t.guide == "guide")
             {
-                staff s = null;
-                s = db.staffs.FirstOrDefault(n => n.city.Equals(t.destination));
+                staff s = db.staffs.FirstOrDefault(n => n.city.Equals(t.destination));
                 if (s != null)
                 {
                     TempData["guideInfo"] = "Guide Info";
@@ -293,10 +290,7 @@ namespace Bon_Voyage.Controllers
                 {
                     TempData["message"] = "Sorry. No guide available in this city.";
                     //refunding money
-                    string temp = t.price;
-                    int PRICE = Int32.Parse(temp);
-                    PRICE = PRICE - 650;
-                    t.price = PRICE.ToString();
+                    t.price = (Int32.Parse(t.price) - 650).ToString();
                 }
             }
 
